@@ -1,0 +1,47 @@
+using UnityEngine;
+using UnityEngine.UI;
+using GooglePlayGames;
+using GooglePlayGames.BasicApi;
+
+public class SkillManager : MonoBehaviour {
+	public static SkillManager Instance;
+	public GameObject[] goSkillScript;
+
+	public bool isSkillFiveHitMode;
+	void OnEnable () {
+		Instance = this;
+
+	}
+	void SettingOn() {
+	}
+	public void SkillRefresh() {
+		for(int i=0;i<goSkillScript.Length;i++) {
+			if(goSkillScript[i] == null) {
+				Debug.Log("skill 배열 다시 조절!");
+				break;
+			}
+			goSkillScript[i].SetActive(false);
+			goSkillScript[i].SetActive(true);
+		}
+	}
+	int CoinCalculation(int enemyLv) {
+		int i_ReturnValue = enemyLv * enemyLv * 1000;
+		return i_ReturnValue;
+	}
+	void WatchReward() {
+		CoinCalculation(GameDataManager.Instance.i_EnemyLevel);
+	}
+	void SkillCoinDrop() {
+		if(GameDataManager.Instance.i_jam >= 100) {
+			CoinCalculation(GameDataManager.Instance.i_EnemyLevel*2);
+		}
+	}
+	public float SkillLeaderShip(float f_DMG) {
+		float f_ReturnValue = GameDataManager.Instance.i_skillLeadershipLv * 0.1f * f_DMG;
+		return f_ReturnValue;
+	}
+	void SkillGrenade() {
+	}
+	void RestartGame() {
+	}
+}
