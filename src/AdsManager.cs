@@ -68,7 +68,7 @@ public class AdsManager : MonoBehaviour
     /// </summary>
     public void CreateBanner()
     {
-        if(GameManager.Instance.isNoadsMode){
+        if(AdsMode.Instance.isNoadsMode){
             return;
         }
         bannerID = UM_AdManager.CreateAdBanner(TextAnchor.LowerCenter, GADBannerSize.SMART_BANNER);
@@ -108,7 +108,7 @@ public class AdsManager : MonoBehaviour
     /// </summary>
     public void ShowInterstitialAd()
     {
-        if(GameManager.Instance.isNoadsMode){
+        if(AdsMode.Instance.isNoadsMode){
             return;
         }
         InitializeActions();

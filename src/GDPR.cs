@@ -4,11 +4,10 @@ using CodeStage.AntiCheat.ObscuredTypes;
 public class GDPR : MonoBehaviour
 {
     /// <summary>
-    /// Stores consent under "GDPRAgree" before closing the popup, so it persists between sessions.
+    /// Consent is stored by InGameUIManager.GDPRAgree (GameDataManager.isGDPRAgreed, saved) before
+    /// it closes the popup, so it persists between sessions.
     /// </summary>
     public void Agree(){
-        GameManager.Instance.GDPRAgree = true;
-        ObscuredPrefs.SetBool("GDPRAgree",GameManager.Instance.GDPRAgree);
-        UIManager.Instance.GDPRPopUpClose();
+        InGameUIManager.Instance.GDPRAgree();
     }
 }

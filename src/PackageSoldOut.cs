@@ -12,7 +12,7 @@ public class PackageSoldOut : MonoBehaviour
             thisButton = this.GetComponent<Button>();
         }
 
-        if (GameDataManager.Instance!=null&&GameDataManager.Instance.isPackageSoldOut)
+        if (AdsMode.Instance!=null&&AdsMode.Instance.isNoadsMode)
         {
             thisButton.interactable = false;
         }
