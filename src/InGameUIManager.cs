@@ -234,7 +234,7 @@ public class InGameUIManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Spending shows no flying coins. The text updates at once, and the coin string is saved under
+    /// Spending shows no flying coins. The text updates at once, and the coins left are saved under
     /// "Str_savedata_coin".
     /// </summary>
     public void CoinUpdatedCuzUsed()
@@ -243,7 +243,7 @@ public class InGameUIManager : MonoBehaviour
         txt_coin.color = Color.white;
         txt_coin.GetComponent<RectTransform>().localScale = Vector2.one;
 
-        ObscuredPrefs.SetString("Str_savedata_coin", GameDataManager.Instance.str_savedata_coin);
+        ObscuredPrefs.SetString("Str_savedata_coin", GameDataManager.Instance.big_coin.ToString());
 
         this.CoinAnimationUIColorUpdate();
         ButtonsUpdate();

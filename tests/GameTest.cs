@@ -34,6 +34,29 @@ namespace Tests
             return game;
         }
 
+        /// <summary>Values an earlier game left in the save file.</summary>
+        protected void Saved(string key, int value)
+        {
+            PlayerPrefs.Open(save);
+            PlayerPrefs.SetInt(key, value);
+        }
+
+        protected void Saved(string key, string value)
+        {
+            PlayerPrefs.Open(save);
+            PlayerPrefs.SetString(key, value);
+        }
+
+        /// <summary>Taps the fire button n times, waiting out the reload each time.</summary>
+        protected void Shoot(int n = 1, string handler = "GetTapToPlayerGunFire")
+        {
+            for (int i = 0; i < n; i++)
+            {
+                Run("press GunAnim." + handler);
+                game.Wait(0.2f);
+            }
+        }
+
         protected string Run(string command)
         {
             string said = game.Run(command);
