@@ -244,7 +244,7 @@ public class AssistCannon : MonoBehaviour
                 text_skillAssistantSpeed.text = "-" + tmpReduceSec;
 
 
-                duration = 6f-tmpReduceSec;
+                duration = 5.5f-tmpReduceSec;
 
             }
         }

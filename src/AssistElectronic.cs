@@ -167,7 +167,7 @@ public class AssistElectronic : MonoBehaviour {
                 text_skillAssistantSpeed.gameObject.SetActive(true);
                 float buffRate = GameDataManager.Instance.i_skillAssistantSpeedLv * 0.1f;
                 text_skillAssistantSpeed.text = "-" + buffRate;
-                duration = 5.5f - buffRate;
+                duration = 4.5f - buffRate;
             }
         }
     }

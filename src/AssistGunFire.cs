@@ -164,7 +164,7 @@ public class AssistGunFire : MonoBehaviour {
                 text_skillAssistantSpeed.gameObject.SetActive(true);
                 float buffRate = GameDataManager.Instance.i_skillAssistantSpeedLv * 0.1f;
                 text_skillAssistantSpeed.text = "-" + buffRate;
-                duration = 5f - buffRate;
+                duration = 4f - buffRate;
             }
         }
 

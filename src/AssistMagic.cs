@@ -229,7 +229,7 @@ public class AssistMagic : MonoBehaviour {
                 text_skillAssistantSpeed.gameObject.SetActive(true);
                 float d = GameDataManager.Instance.i_skillAssistantSpeedLv * 0.1f;
                 text_skillAssistantSpeed.text = "-"+d;
-                duration = 7.0f - d;
+                duration = 6.5f - d;
             }
         }
     }

@@ -255,8 +255,8 @@ public class InGameUIManager : MonoBehaviour
         txt_jam.color = Color.white;
         txt_jam.GetComponent<RectTransform>().localScale = Vector2.one;
 
-        // Gems are saved as a plain int under "Jam".
-        ObscuredPrefs.SetInt("Jam", GameDataManager.Instance.i_jam);
+        // Gems are saved as a plain int under "I_jam", where GameDataManager loads them.
+        ObscuredPrefs.SetInt("I_jam", GameDataManager.Instance.i_jam);
 
         this.JamAnimationUIColorUpdate();
         ButtonsUpdate();
