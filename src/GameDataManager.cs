@@ -177,7 +177,7 @@ public class GameDataManager : MonoBehaviour
     public void DataSaveUploadMaxFloor()
     {
         i_maxFloor = i_DungeonFloor;
-        CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("I_maxFloor", i_maxFloor);
+        CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("i_maxFloor", i_maxFloor);
 
         //게임서비스에 스코어 보내기
         if (UM_GameServiceManager.Instance.IsConnected)
@@ -267,7 +267,7 @@ public class GameDataManager : MonoBehaviour
 
         CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetBool("IsTimeDoubleMode", false);
 
-        CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetBool("IsTimeDoubleMode", false);
+        CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetBool("IsAutoShootMode", false);
 
     }
 
