@@ -17,11 +17,7 @@ namespace UnityEngine
         public Vector3 localScale = Vector3.one;
         public Vector3 localEulerAngles;
 
-        public Transform parent
-        {
-            get => parentTransform;
-            set => SetParent(value);
-        }
+        public Transform parent => parentTransform;
 
         public Transform root => parentTransform == null ? this : parentTransform.root;
         public int childCount => children.Count;
@@ -38,12 +34,6 @@ namespace UnityEngine
         {
             get => parentTransform == null ? localPosition : parentTransform.position + localPosition;
             set => localPosition = parentTransform == null ? value : value - parentTransform.position;
-        }
-
-        public Vector3 eulerAngles
-        {
-            get => localEulerAngles;
-            set => localEulerAngles = value;
         }
     }
 

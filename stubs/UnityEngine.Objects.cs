@@ -226,14 +226,6 @@ namespace UnityEngine
         {
             if (routine != null) routine.done = true;
         }
-
-        public void StopAllCoroutines()
-        {
-            foreach (Coroutine c in Engine.coroutines)
-            {
-                if (ReferenceEquals(c.owner, this)) c.done = true;
-            }
-        }
     }
 
     [AttributeUsage(AttributeTargets.Field)]

@@ -1,5 +1,5 @@
 // Stand-in for Unity's UI (UnityEngine.UI): Graphic with its colour, Image, Text, and Button with
-// interactable, image and targetGraphic. Nothing is drawn; the host reads the values.
+// interactable and targetGraphic. Nothing is drawn; the host reads the values.
 namespace UnityEngine.UI
 {
     public class Graphic : Behaviour
@@ -18,12 +18,6 @@ namespace UnityEngine.UI
     {
         public bool interactable = true;
         public Graphic targetGraphic;
-
-        public Image image
-        {
-            get => targetGraphic as Image ?? GetComponent<Image>();
-            set => targetGraphic = value;
-        }
     }
 
     public class Button : Selectable { }
