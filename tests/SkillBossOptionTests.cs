@@ -81,6 +81,11 @@ namespace Tests
             Run("press UIBottom.GetButtonGunUpgrade");
             Assert.Equal("100", TextOf("text_gunAtkValue"));
             Assert.Equal(Data.color_DMGBoosterText, Obj("text_gunAtkValue").GetComponent<Text>().color);
+            Run("press BossManager.GetBtnBoss 0");
+            game.Wait(0.6f);
+            Run("press GunAnim.GetTapToPlayerGunFireToBoss");
+            float hit = (1 - Obj("rtBossHPbar").transform.localScale.x) * 2000;
+            Assert.True(Math.Abs(hit - 5) < 0.1f || Math.Abs(hit - 7) < 0.1f, "boss hit " + hit);
 
             Saved("TimeFiveMode", DateTime.Now.AddSeconds(-1).ToString());
             Start();
