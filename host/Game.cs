@@ -64,7 +64,7 @@ namespace Host
                 case "buy" when words.Length == 2:
                     return Buy(words[1]);
                 case "show":
-                    return words.Length > 1 ? ShowOne(words[1]) : ShowAll();
+                    return words.Length > 1 ? ShowOne(string.Join(" ", words.Skip(1))) : ShowAll();
                 case "quit":
                     return null;
                 default:
@@ -77,6 +77,8 @@ namespace Host
         {
             int dot = target.LastIndexOf('.');
             if (dot <= 0) return "press Type.Method [arg]";
+            if (Scenes.Wired.TryGetValue(target, out Button button) && !(button.interactable && button.gameObject.activeInHierarchy))
+                return "pressed nothing: the button of " + target + " can't be tapped now";
             string type = target.Substring(0, dot), method = target.Substring(dot + 1);
             Component c = Engine.Active<Component>().LastOrDefault(x => x.GetType().Name == type);
             if (c == null) return "no active " + type + " on screen";

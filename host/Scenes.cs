@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using EZObjectPools;
@@ -17,6 +18,9 @@ namespace Host
     {
         /// <summary>Blank objects made for these fields start hidden: the code opens them.</summary>
         static readonly Regex HiddenAtLoad = new Regex("(?i)popup|loading|fade|gdpr|^imgCritical$|bosshpbarset|tapfireboss|newgunprice");
+
+        /// <summary>Handlers ("Type.Method") the scene wires to a button: a press of one goes through its button.</summary>
+        public static readonly Dictionary<string, Button> Wired = new Dictionary<string, Button>();
 
         public static void Register()
         {
@@ -91,6 +95,7 @@ namespace Host
 
         static void BuildMain()
         {
+            Wired.Clear();
             Add<Camera>(Obj("Main Camera", null)).backgroundColor = Color.black;
 
             // Active at load, so the store below can refresh once and StoreUI.Instance exists.
@@ -162,12 +167,13 @@ namespace Host
             Product(Ui<Button>("btn_JAM3", storePanel.transform).gameObject, "jam3", ui, store.GetBtnJAM3);
             Product(store.go_pu_BTNInapp, "gun", ui, store.GetBtnInappGun);
 
-            // The bottom bar with the gun, skill and boss tabs.
-            GameObject bottomGroup = Obj("goBottomGroup", canvas);
+            // The bottom bar with the gun, skill and boss tabs, on the HUD: each tab's scripts are
+            // enabled once when SuperManager brings the HUD up, then UIBottom hides all but the gun tab.
+            GameObject bottomGroup = Obj("goBottomGroup", ui.transform);
             var bottom = Add<UIBottom>(Obj("UIBottom", bottomGroup.transform, false));
-            bottom.goGunUpgrade = Obj("goGunUpgrade", bottomGroup.transform, false);
-            bottom.goSkillUpgrade = Obj("goSkillUpgrade", bottomGroup.transform, false);
-            bottom.goBoss = Obj("goBoss", bottomGroup.transform, false);
+            bottom.goGunUpgrade = Obj("goGunUpgrade", bottomGroup.transform);
+            bottom.goSkillUpgrade = Obj("goSkillUpgrade", bottomGroup.transform);
+            bottom.goBoss = Obj("goBoss", bottomGroup.transform);
             bottom.goInappStore = storePanel;
             Fill(bottom);
 
@@ -191,6 +197,7 @@ namespace Host
             Fill(coinDrop);
             var fiveHit = Add<SkillDmgFive>(Obj("SkillDmgFive", skillTab));
             Fill(fiveHit);
+            Wired["SkillDmgFive.GetBtnSkillFiveHit"] = fiveHit.btn_upgrade;
             var leadership = Add<SkillLeadership>(Obj("SkillLeadership", skillTab));
             Fill(leadership);
             var speeder = Add<SkillSpeeder>(Obj("SkillSpeeder", skillTab));
@@ -233,6 +240,8 @@ namespace Host
             Add<GDPR>(ui.rtGDPR.gameObject);
             var tutorial = Add<Tutorial>(Obj("goTutorial", ui.transform));
             ui.goTutorial = tutorial.gameObject;
+            Fill(tutorial, null, "btn_Upgrade");
+            Fill(tutorial, tutorial.btn_Upgrade, "txtUpgeadePrice");
             Fill(tutorial);
             Fill(ui);
             Add<Button>(ui.goTapFireEnemy);

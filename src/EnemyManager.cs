@@ -119,7 +119,7 @@ public class EnemyManager : MonoBehaviour
     //적의 생성은 보통 0~60 까지가 기본받침이다.
     public void EnemySpawn()
     {
-        if(GameDataManager.Instance.i_EnemySpawnIndex>70)
+        while(GameDataManager.Instance.i_EnemySpawnIndex>70)
         {
             GameDataManager.Instance.i_EnemySpawnIndex -= 70;
             GameDataManager.Instance.DataSaveEnemy();
@@ -187,8 +187,8 @@ public class EnemyManager : MonoBehaviour
         float duration = 0.3f;
         while (true)
         {
-            duration += Time.deltaTime;
-            if (duration >= total)
+            total += Time.deltaTime;
+            if (total >= duration)
             {
                 InGameUIManager.Instance.HPBARUpdate(i_enemyFullHP, i_enemyHP, 0);
                 break;

@@ -120,7 +120,7 @@ public class GunManager : MonoBehaviour
     {
 
 
-        if (AdsMode.Instance.isAutoShootMode)
+        if (AdsMode.Instance.isTimeDoubleMode)
         {
             float f = f_gunDmg * 2f;
             EnemyManager.Instance.EnemyHit(f);

@@ -122,7 +122,7 @@ public class Pause : MonoBehaviour
     public void GetBtnRate()
     {
         SoundManager.Instance.PlayEffect("normal_button");
-        Application.OpenURL("https://play.google.com/store/apps/details?id=YOUR_PACKAGE_ID");
+        Application.OpenURL("https://play.google.com/store/apps/details?id=com.example.tapshooter");
     }
 
     public void GetBtnClose()

@@ -70,7 +70,6 @@ public class SkillDmgFive : MonoBehaviour {
 		if(GameDataManager.Instance.i_jam >= i_JamPrice) {
 			btn_upgrade.interactable = false;
 			GameDataManager.Instance.i_jam -= i_JamPrice;
-			InGameUIManager.Instance.JamUpdatedCuzUsed();
 			SkillManager.Instance.isSkillFiveHitMode = true;
 			ObscuredPrefs.SetBool("IsSkillFiveHitMode", true);
 			timeNow = System.DateTime.Now;
@@ -78,6 +77,7 @@ public class SkillDmgFive : MonoBehaviour {
 			ObscuredPrefs.SetString("TimeFiveMode", timeFiveMode.ToString());
 			GameDataManager.Instance.i_skillFiveHitCout++;
 			GameDataManager.Instance.DataSaveSkill();
+			InGameUIManager.Instance.JamUpdatedCuzUsed();
 			StartCoroutine(TimmerSkillFiveHit());
 		}
 	}

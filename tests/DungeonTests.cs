@@ -42,7 +42,11 @@ namespace Tests
             Saved("I_OutStoreCoinLevel", 2);
             Saved("I_playerGunLevel", 100);
             Start();
-            Shoot();
+            Run("press GunAnim.GetTapToPlayerGunFire");
+            game.Wait(0.2f);
+            Assert.True(Obj("rtHP").transform.localScale.x <= 0);
+            game.Wait(0.2f);
+            Assert.Equal(1, Obj("rtHP").transform.localScale.x);
             Assert.Equal("275", Data.big_coin.ToString());
             Assert.Equal(1, Data.i_jam);
             Transform pool = Obj("coinPool").transform;
@@ -170,7 +174,7 @@ namespace Tests
 
             Run("press PlayerGunUpgradeUI.GetButtonUpgrade");
             game.Wait(0.1f);
-            Assert.False(Obj("btn_Upgrade").activeSelf);
+            Assert.False(Obj("btn_Upgrade").activeSelf || Obj("txtUpgeadePrice").activeInHierarchy);
             Assert.True(Data.isTutorialOnce);
 
             Start();

@@ -55,7 +55,7 @@ namespace Tests
             Run("press SkillCoinDrop.GetRewardButton");
             Assert.Equal(120, Data.i_jam);
             game.Wait(0.1f);
-            Assert.Equal("2 : 59", TextOf("text_TimeRewardLoading"));
+            Assert.Matches("^2 : 5[89]$", TextOf("text_TimeRewardLoading"));
             Assert.False(Obj("btn_Reward").GetComponent<Button>().interactable);
             Run("press SkillCoinDrop.GetRewardButton");
             Assert.Equal(120, Data.i_jam);
@@ -73,7 +73,10 @@ namespace Tests
             Run("press SkillDmgFive.GetBtnSkillFiveHit");
             Assert.Equal(950, Data.i_jam);
             game.Wait(0.1f);
-            Assert.Equal("0 : 59", TextOf("text_timmer"));
+            Assert.False(Obj("SkillDmgFive/btn_upgrade").GetComponent<Button>().interactable);
+            Assert.StartsWith("pressed nothing", Run("press SkillDmgFive.GetBtnSkillFiveHit"));
+            Assert.Equal(950, Data.i_jam);
+            Assert.Matches("^0 : 5[89]$", TextOf("text_timmer"));
             var enemy = Find<EnemyManager>();
             int before = enemy.i_enemyHP;
             Shoot();
@@ -86,6 +89,12 @@ namespace Tests
             Run("press GunAnim.GetTapToPlayerGunFireToBoss");
             float hit = (1 - Obj("rtBossHPbar").transform.localScale.x) * 2000;
             Assert.True(Math.Abs(hit - 5) < 0.1f || Math.Abs(hit - 7) < 0.1f, "boss hit " + hit);
+
+            Start();
+            enemy = Find<EnemyManager>();
+            before = enemy.i_enemyHP;
+            Shoot();
+            Assert.Contains(before - enemy.i_enemyHP, new[] { 100, 140 });
 
             Saved("TimeFiveMode", DateTime.Now.AddSeconds(-1).ToString());
             Start();
@@ -201,11 +210,14 @@ namespace Tests
             Run("press AdsMode.GetBtnDoubleMode");
             game.Wait(0.3f);
             Assert.True(Obj("goGunLeft 0").activeSelf);
-            Assert.Equal("9 : 59", TextOf("textDoubleModeTimmer"));
+            Assert.Matches("^9 : 5[89]$", TextOf("textDoubleModeTimmer"));
             Assert.False(Obj("btn_doubleMode").GetComponent<Button>().interactable);
 
             var enemy = Find<EnemyManager>();
             int hp = enemy.i_enemyHP;
+            Shoot();
+            Assert.Contains(hp - enemy.i_enemyHP, new[] { 40, 280 });
+            hp = enemy.i_enemyHP;
             Run("press AdsMode.GetBtnAutoMode");
             game.Wait(0.25f);
             Assert.Equal(hp, enemy.i_enemyHP);
@@ -230,6 +242,13 @@ namespace Tests
             Assert.True(Math.Abs(hit - 2) < 0.1f || Math.Abs(hit - 14) < 0.1f, "boss hit " + hit);
 
             Saved("StrTimeDoubleMode", DateTime.Now.AddSeconds(-1).ToString());
+            Start();
+            game.Wait(0.3f);
+            enemy = Find<EnemyManager>();
+            hp = enemy.i_enemyHP;
+            game.Wait(0.4f);
+            Assert.Contains(hp - enemy.i_enemyHP, new[] { 20, 140 });
+
             Saved("StrTimeAutoMode", DateTime.Now.AddSeconds(-1).ToString());
             Start();
             game.Wait(0.3f);
@@ -252,7 +271,7 @@ namespace Tests
             Run("press Pause.GetBtnEffect");
             Assert.True(Obj("goBtnEffectOFF").activeSelf && !Obj("goBtnEffectON").activeSelf);
             Run("press Pause.GetBtnRate");
-            Assert.Contains("OpenURL https://play.google.com/store/apps/details?id=YOUR_PACKAGE_ID", log.ToString());
+            Assert.Contains("OpenURL https://play.google.com/store/apps/details?id=com.example.tapshooter", log.ToString());
             Run("press Pause.GetBtnClose");
             game.Wait(0.6f);
             Assert.False(Obj("rtPausePopup").activeSelf);

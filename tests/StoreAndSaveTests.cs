@@ -113,6 +113,13 @@ namespace Tests
             Run("press StoreUI.GetBtnFloorGunUnlcok");
             Assert.True(Data.is_opened_gun[8]);
             Assert.Equal(8, Data.i_gun_equiped_index);
+            Run("press StoreUI.GetBtnDungeonIn");
+            game.Wait(1.5f);
+            Assert.Equal(301, Data.i_EnemyLevel);
+            Assert.Equal("31F", TextOf("txt_floor"));
+            Assert.StartsWith("EnemyManager/enemy 21: active=True shown=True", Run("show enemy 21"));
+            Shoot();
+            Assert.True(Find<EnemyManager>().i_enemyHP < Find<EnemyManager>().i_enemyFullHP);
         }
 
         [Fact]
