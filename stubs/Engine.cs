@@ -137,9 +137,7 @@ namespace StandIn
                 }
                 else if (!should && mb.live)
                 {
-                    mb.live = false;
-                    StopCoroutines(mb);
-                    mb.Send("OnDisable");
+                    Disable(mb);
                 }
             }
             if (!children) return;
@@ -149,12 +147,15 @@ namespace StandIn
             }
         }
 
-        static void StopCoroutines(MonoBehaviour mb)
+        /// <summary>Stops a live behaviour's coroutines and sends OnDisable.</summary>
+        static void Disable(MonoBehaviour mb)
         {
+            mb.live = false;
             foreach (Coroutine c in coroutines)
             {
                 if (ReferenceEquals(c.owner, mb)) c.done = true;
             }
+            mb.Send("OnDisable");
         }
 
         internal static void ScheduleDestroy(UnityEngine.Object obj, float t) => destroys.Add((obj, Time.time + t));
@@ -173,12 +174,7 @@ namespace StandIn
             }
             if (obj is MonoBehaviour mb)
             {
-                if (mb.live)
-                {
-                    mb.live = false;
-                    StopCoroutines(mb);
-                    mb.Send("OnDisable");
-                }
+                if (mb.live) Disable(mb);
                 if (mb.awoken) mb.Send("OnDestroy");
                 behaviours.Remove(mb);
             }
