@@ -38,16 +38,25 @@ namespace Host
 
         static T Add<T>(GameObject go) where T : Component, new() => go.AddComponent<T>();
 
-        static T Ui<T>(string name, Transform parent, bool active = true) where T : Component, new()
+        static T Ui<T>(string name, Transform parent, bool active = true) where T : Component, new() => (T)Make(typeof(T), name, parent, active);
+
+        /// <summary>
+        /// An object called name, answered as type t: a GameObject, a component of t on it, or for a
+        /// Button or a transform one on an Image (the Button's target graphic).
+        /// </summary>
+        static object Make(Type t, string name, Transform parent, bool active)
         {
             GameObject go = Obj(name, parent, active);
-            if (typeof(T) == typeof(Button))
+            if (t == typeof(GameObject)) return go;
+            if (t == typeof(Button) || t == typeof(RectTransform) || t == typeof(Transform))
             {
+                var image = Add<Image>(go);
+                if (t != typeof(Button)) return go.transform;
                 var button = Add<Button>(go);
-                button.targetGraphic = Add<Image>(go);
-                return button as T;
+                button.targetGraphic = image;
+                return button;
             }
-            return typeof(T) == typeof(RectTransform) ? Add<Image>(go).transform as T : Add<T>(go);
+            return typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(t).Invoke(go, null);
         }
 
         static T[] Many<T>(string name, int count, Transform parent) where T : Component, new()
@@ -71,19 +80,7 @@ namespace Host
                 if (t != typeof(GameObject) && !typeof(Component).IsAssignableFrom(t)) continue;
                 if (f.GetValue(c) is UnityEngine.Object o && o) continue;
                 if (t.Assembly == typeof(SuperManager).Assembly) throw new InvalidOperationException(c.GetType().Name + "." + f.Name + " must be wired");
-                GameObject go = Obj(f.Name, parent ?? c.transform, !HiddenAtLoad.IsMatch(f.Name));
-                object value = go;
-                if (t == typeof(Button) || t == typeof(RectTransform) || t == typeof(Transform))
-                {
-                    var image = Add<Image>(go);
-                    value = t == typeof(Button) ? (object)Add<Button>(go) : go.transform;
-                    if (value is Button b) b.targetGraphic = image;
-                }
-                else if (t != typeof(GameObject))
-                {
-                    value = typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(t).Invoke(go, null);
-                }
-                f.SetValue(c, value);
+                f.SetValue(c, Make(t, f.Name, parent ?? c.transform, !HiddenAtLoad.IsMatch(f.Name)));
             }
         }
 
