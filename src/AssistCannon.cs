@@ -42,12 +42,12 @@ public class AssistCannon : MonoBehaviour
     {
         BasicDmgSetting();
 
+        duration = 5.5f;
         AssistCannonDmgPriceSetting();
         OnOffSetting();
 
         InitPtcl();
 
-        duration = 5.5f;
         total = duration - 0.1f;
 
         if (GameDataManager.Instance.i_assistCannonLevel == 0)
@@ -206,7 +206,7 @@ public class AssistCannon : MonoBehaviour
             {
                 text_skillDMG.gameObject.SetActive(true);
 
-                float tmpSkillLeaderDMG = SkillManager.Instance.SkillLeaderShip(f_CannonDmg);
+                float tmpSkillLeaderDMG = SkillManager.Instance.SkillLeaderShip(GameDataManager.Instance.i_assistCannonLevel * GameDataManager.Instance.i_assistCannonLevel + basicAtkValue);
                 string tmpSkillLeaderDmgString = BigIn.Tostringbig((int)tmpSkillLeaderDMG);
                 text_skillDMG.text = "+" + tmpSkillLeaderDmgString;
             }
@@ -237,7 +237,6 @@ public class AssistCannon : MonoBehaviour
             }
             else
             {
-                text_duration.text = duration.ToString();
                 text_skillAssistantSpeed.gameObject.SetActive(true);
 
                 float tmpReduceSec = GameDataManager.Instance.i_skillAssistantSpeedLv * 0.1f;
@@ -245,6 +244,7 @@ public class AssistCannon : MonoBehaviour
 
 
                 duration = 5.5f-tmpReduceSec;
+                text_duration.text = duration.ToString();
 
             }
         }

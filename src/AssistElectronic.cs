@@ -32,9 +32,9 @@ public class AssistElectronic : MonoBehaviour {
 
     void OnEnable() {
         BasicDmgSetting();
+        duration = 4.5f;
         AssistElectronicDmgPriceSetting();
         OnOffSetting();
-        duration = 4.5f;
         total = duration - 0.1f;
         if(GameDataManager.Instance.i_assistElectronicLevel == 0) {
             goAssistElectronic.SetActive(false);
@@ -143,7 +143,7 @@ public class AssistElectronic : MonoBehaviour {
             }
             if (GameDataManager.Instance.i_skillLeadershipLv >= 1) {
                 text_skillDMG.gameObject.SetActive(true);
-                float buffDamage = SkillManager.Instance.SkillLeaderShip(f_ElectronicDmg);
+                float buffDamage = SkillManager.Instance.SkillLeaderShip(GameDataManager.Instance.i_assistElectronicLevel * GameDataManager.Instance.i_assistElectronicLevel + basicAtkValue);
                 string cvt_buffDamage = BigIn.Tostringbig((BigInteger)(int)buffDamage);
                 text_skillDMG.text = "+" + cvt_buffDamage;
             } else {
@@ -163,11 +163,11 @@ public class AssistElectronic : MonoBehaviour {
                 text_duration.text = duration.ToString();
                 text_skillAssistantSpeed.gameObject.SetActive(false);
             } else {
-                text_duration.text = duration.ToString();
                 text_skillAssistantSpeed.gameObject.SetActive(true);
                 float buffRate = GameDataManager.Instance.i_skillAssistantSpeedLv * 0.1f;
                 text_skillAssistantSpeed.text = "-" + buffRate;
                 duration = 4.5f - buffRate;
+                text_duration.text = duration.ToString();
             }
         }
     }

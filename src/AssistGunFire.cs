@@ -32,8 +32,8 @@ public class AssistGunFire : MonoBehaviour {
 
     void OnEnable() {
         BasicDmgSetting();
-        AssistGunFireDmgPriceSetting();
         duration = 4;
+        AssistGunFireDmgPriceSetting();
         total = duration - 0.1f;
         if (GameDataManager.Instance.i_assistFireLevel == 0) {
             goAssistGunFire.SetActive(false);
@@ -140,7 +140,7 @@ public class AssistGunFire : MonoBehaviour {
 
             if (GameDataManager.Instance.i_skillLeadershipLv >= 1) {
                 text_skillDMG.gameObject.SetActive(true);
-                float buffDamage = SkillManager.Instance.SkillLeaderShip(f_FireDmg);
+                float buffDamage = SkillManager.Instance.SkillLeaderShip(GameDataManager.Instance.i_assistFireLevel * GameDataManager.Instance.i_assistFireLevel + basicAtkValue);
                 string cvt_buffDamage = BigIn.Tostringbig((BigInteger)(int)buffDamage);
                 text_skillDMG.text = "+" + cvt_buffDamage;
             } else {
@@ -160,11 +160,11 @@ public class AssistGunFire : MonoBehaviour {
                 text_duration.text = duration.ToString();
                 text_skillAssistantSpeed.gameObject.SetActive(false);
             } else {
-                text_duration.text = duration.ToString();
                 text_skillAssistantSpeed.gameObject.SetActive(true);
                 float buffRate = GameDataManager.Instance.i_skillAssistantSpeedLv * 0.1f;
                 text_skillAssistantSpeed.text = "-" + buffRate;
                 duration = 4f - buffRate;
+                text_duration.text = duration.ToString();
             }
         }
 

@@ -40,10 +40,10 @@ public class AssistMagic : MonoBehaviour {
     private void OnEnable()
     {
         BasicDmgSetting();
+        duration = 6.5f;
         AssistMagicDmgPriceSetting();
         OnOffSetting();
 
-        duration = 6.5f;
         total = duration - 0.1f;
 
         if (GameDataManager.Instance.i_assistMagicianLevel == 0)
@@ -194,7 +194,7 @@ public class AssistMagic : MonoBehaviour {
             if (GameDataManager.Instance.i_skillLeadershipLv >= 1)
             {
                 text_skillDMG.gameObject.SetActive(true);
-                float f = SkillManager.Instance.SkillLeaderShip(f_MagicDmg);
+                float f = SkillManager.Instance.SkillLeaderShip(GameDataManager.Instance.i_assistMagicianLevel * GameDataManager.Instance.i_assistMagicianLevel + basicAtkValue);
                 string s = BigIn.Tostringbig((ScottGarland.BigInteger)(int)f);
                 text_skillDMG.text = "+" + s;
             }
@@ -225,11 +225,11 @@ public class AssistMagic : MonoBehaviour {
             }
             else
             {
-                text_duration.text = duration.ToString();
                 text_skillAssistantSpeed.gameObject.SetActive(true);
                 float d = GameDataManager.Instance.i_skillAssistantSpeedLv * 0.1f;
                 text_skillAssistantSpeed.text = "-"+d;
                 duration = 6.5f - d;
+                text_duration.text = duration.ToString();
             }
         }
     }

@@ -72,6 +72,7 @@ public class AudioManager : MonoBehaviour
 
     public void PlayBGM(bool _isFade = true, float _sec = 5.0f)
     {
+        bgmChannel.DOKill();
         if (_isFade)
         {
             // Starts silent and fades to full volume over _sec seconds, 5 by default.
@@ -86,6 +87,7 @@ public class AudioManager : MonoBehaviour
         }
         if (!isBGMOn)
         {
+            bgmChannel.DOKill();
             bgmChannel.volume = 0;
         }
     }
@@ -119,8 +121,8 @@ public class AudioManager : MonoBehaviour
         // 재생 안되고 있는 effectAudioSource 찾기
         for (int i = 0; i < effectChannel.Count; i++)
         {
-            // 안되고 있거나, 오브젝트가 없다면
-            if(!effectChannel[i].isPlaying || effectChannel[i] == null){
+            // A destroyed channel is skipped; the first idle one plays.
+            if(effectChannel[i] != null && !effectChannel[i].isPlaying){
                 effectChannel[i].clip = effectDic[_keyName];
                 effectChannel[i].Play();
                 break;
@@ -165,16 +167,18 @@ public class AudioManager : MonoBehaviour
     }
 
     /// <summary>
-    /// With BGM off only the music is muted, and effect volumes are left unchanged.
+    /// With BGM off the music is muted; effect volumes are set either way.
     /// </summary>
     public void SetVolume(float _volume)
     {
         if (!isBGMOn)
         {
             bgmChannel.volume = 0;
-            return;
         }
-        bgmChannel.volume = _volume;
+        else
+        {
+            bgmChannel.volume = _volume;
+        }
         for (int i = 0; i < effectChannel.Count; i++)
         {
             effectChannel[i].volume = _volume;

@@ -167,6 +167,7 @@ public class BossManager : MonoBehaviour
 
     void DecayDeadBoss()
     {
+        CancelInvoke("BossHitAnimation");
         goBoss[i_bossIndex].GetComponent<SpriteRenderer>().color = EnemyManager.Instance.c_hitColor;
         goBoss[i_bossIndex].GetComponent<SpriteRenderer>().DOFade(0,0.5f);
         goBoss[i_bossIndex].transform.DOScale(0, 0.5f).OnComplete(() => { goBoss[i_bossIndex].SetActive(false); });

@@ -144,6 +144,7 @@ public class EnemyManager : MonoBehaviour
 
         goEnemy[GameDataManager.Instance.i_EnemySpawnIndex].SetActive(true);
         goEnemy[GameDataManager.Instance.i_EnemySpawnIndex].GetComponent<SpriteRenderer>().color = Color.white;
+        goEnemy[GameDataManager.Instance.i_EnemySpawnIndex].transform.GetChild(0).GetComponent<SpriteRenderer>().color = Color.white;
         ve_enemyOriginalScale = goEnemy[GameDataManager.Instance.i_EnemySpawnIndex].transform.localScale;
         goEnemy[GameDataManager.Instance.i_EnemySpawnIndex].transform.localScale = Vector2.one * 0.1f;
         goEnemy[GameDataManager.Instance.i_EnemySpawnIndex].transform.DOScale(ve_enemyOriginalScale, 0.3f);
@@ -322,8 +323,8 @@ public class EnemyManager : MonoBehaviour
         GameDataManager.Instance.i_EnemyLevel = GameDataManager.Instance.i_EnemyLevel + 1;
         GameDataManager.Instance.i_EnemySpawnIndex = GameDataManager.Instance.i_EnemySpawnIndex + 1;
         GameDataManager.Instance.DataSaveEnemy();
-        EnemySpawn();
         EnemyUIIndexSet();
+        EnemySpawn();
     }
 
     void EnemyUIIndexSet()
@@ -463,7 +464,7 @@ public class EnemyManager : MonoBehaviour
 
         //보상보여주기
         BigInteger i_coinReward = GameDataManager.Instance.i_EnemyLevel * GameDataManager.Instance.i_EnemyLevel * 500;
-        int i_jamReward = GameDataManager.Instance.i_EnemyLevel * 10;
+        int i_jamReward = GameDataManager.Instance.i_EnemyLevel * 5;
         txt_floorRewardCoin.text =BigIn.Tostringbig(i_coinReward);
         txt_floorRewardJam.text = BigIn.Tostringbig(i_jamReward);
         txt_floorRewardCoinAds.text = BigIn.Tostringbig(i_coinReward*10);
@@ -487,7 +488,7 @@ public class EnemyManager : MonoBehaviour
 
     public void GetBtnAdsReward()
     {
-        BigInteger i_coinReward = GameDataManager.Instance.i_EnemyLevel * GameDataManager.Instance.i_EnemyLevel * 500*10;
+        BigInteger i_coinReward = (BigInteger)GameDataManager.Instance.i_EnemyLevel * GameDataManager.Instance.i_EnemyLevel * 500*10;
         int i_jamReward = GameDataManager.Instance.i_EnemyLevel * 50;
         GameDataManager.Instance.big_coin += i_coinReward;
         GameDataManager.Instance.i_jam += i_jamReward;

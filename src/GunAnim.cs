@@ -90,7 +90,7 @@ public class GunAnim : MonoBehaviour {
     void PlayerGunFireAnimation()
     {
         PlayerGunPositionReset();
-        int i = Random.Range(0, 2);
+        int i = Random.Range(0, 3);
         if(i ==0)
         SoundManager.Instance.PlayEffect("gun_0");
 

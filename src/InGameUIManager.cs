@@ -185,6 +185,7 @@ public class InGameUIManager : MonoBehaviour
 
     public void HPBarShow()
     {
+        CancelInvoke("TapToBossActiveTrue");
         this.goHPBARSet.SetActive(true);
         this.goFloorSet.SetActive(true);
         this.goTapFireEnemy.SetActive(true);

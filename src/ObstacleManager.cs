@@ -50,13 +50,13 @@ public class ObstacleManager : MonoBehaviour
                 if (gameLevel < 5f) { 
                     disY = Random.Range(3f, 5f);
                 } 
-                if (gameLevel < 10f) {
+                else if (gameLevel < 10f) {
                     disY = Random.Range(2.5f, 4.5f);
                 }
-                if (gameLevel < 15f) {
+                else if (gameLevel < 15f) {
                     disY = Random.Range(2f, 4f);
                 }
-                if (gameLevel < 20f) {
+                else if (gameLevel < 20f) {
                     disY = Random.Range(1.5f, 3f);
                 }
                 

@@ -66,7 +66,7 @@ public class PlayerMove : MonoBehaviour
     {
         // The first tap of a round starts it: it hides the title and buttons, resets the score and
         // starts spawning.
-        if(GameManager.Instance.gameStart == false){
+        if(GameManager.Instance.gameStart == false && isLive){
             UIManager.Instance.TitleExitAnimation();
             if(isIdleMotion){
                 isIdleMotion = false;
@@ -167,7 +167,7 @@ public class PlayerMove : MonoBehaviour
     void OnCollisionEnter2D(Collision2D coll)
     {
         // Only colliders tagged "Obstacle" kill, and other contacts are ignored.
-        if (coll.gameObject.tag == "Obstacle")
+        if (coll.gameObject.tag == "Obstacle" && isLive)
         {
             PlayerDeadbyObstacle();
         }

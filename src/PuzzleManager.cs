@@ -32,7 +32,7 @@ public class PuzzleManager : MonoBehaviour
 
     public void PieceAnimationForGallery()
     {
-        for (int i = 0; i < transform.childCount; i++)
+        for (int i = 0; i <= transform.childCount; i++)
         {
             piece = new GameObject[i];
         }
@@ -79,7 +79,7 @@ public class PuzzleManager : MonoBehaviour
 
             if (i > 0)
             {
-                if (piece[i].GetComponent<PolygonCollider2D>() == null || piece[i].GetComponent<BoxCollider2D>() == null)
+                if (piece[i].GetComponent<PolygonCollider2D>() == null && piece[i].GetComponent<BoxCollider2D>() == null)
                 {
                     piece[i].AddComponent<BoxCollider2D>();
 

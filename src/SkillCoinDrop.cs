@@ -35,6 +35,8 @@ public class SkillCoinDrop : MonoBehaviour {
 	void OnEnable () {
 		Instance = this;
 		SkillCoinDropButtonSetting();
+		string setDate = ObscuredPrefs.GetString("TimeRewardLoading");
+		isLoadingTime = setDate != "" && System.DateTime.Parse(setDate) > System.DateTime.Now;
 
 		RewardButtonUpdate();
 	}
@@ -122,7 +124,7 @@ public class SkillCoinDrop : MonoBehaviour {
 	}
 	void CoinValueSetting() {
 		i_jamPrice = GameDataManager.Instance.i_EnemyLevel*2*5;
-		big_coinValue = GameDataManager.Instance.i_EnemyLevel*GameDataManager.Instance.i_EnemyLevel*5000;
+		big_coinValue = (BigInteger)GameDataManager.Instance.i_EnemyLevel*GameDataManager.Instance.i_EnemyLevel*5000;
 	}
 	public void GetBtnSkillCoinDrop() {
 		SoundManager.Instance.PlayEffect("normal_button");

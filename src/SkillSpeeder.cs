@@ -56,7 +56,7 @@ public class SkillSpeeder : MonoBehaviour {
 			btn_upgrade.gameObject.SetActive(false);
 			text_skillLv.gameObject.SetActive(true);
 			float i_returnValue = GameDataManager.Instance.i_skillAssistantSpeedLv*0.1f;
-			text_skillLv.text = "Lv.MAX"+GameDataManager.Instance.i_skillLeadershipLv+"(-"+i_returnValue+"sec)";
+			text_skillLv.text = "Lv.MAX"+GameDataManager.Instance.i_skillAssistantSpeedLv+"(-"+i_returnValue+"sec)";
 			text_skillInfo.color = new Color(1, 1, 1, 1f);
 			img_clockIcon.color = new Color(1, 1, 1, 1f);
 		}

@@ -22,7 +22,7 @@ public class SkillUIRefresh : MonoBehaviour {
 		}
 		else {
 			Color newColor = new Color(1f, 1f, 1f, 0.5f);
-			btn_this.interactable = true;
+			btn_this.interactable = false;
 			text_info.color = newColor;
 			text_jamPrice.color = newColor;
 			img_jam.color = newColor;

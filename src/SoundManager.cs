@@ -94,7 +94,7 @@ public class SoundManager : MonoBehaviour
 
     public void PlayBGM(bool _isFade = true , float _sec = 5f)
     {
-
+        bgmChannel.DOKill();
         if (_isFade)
         {
             bgmChannel.Play();
@@ -109,7 +109,7 @@ public class SoundManager : MonoBehaviour
 
         if (isBGMOn)
         {
-            bgmChannel.volume = 1f;
+            if (!_isFade) bgmChannel.volume = 1f;
         }
         else
         {
@@ -150,7 +150,7 @@ public class SoundManager : MonoBehaviour
 
         for (int i = 0; i < effectChannel.Count; i++)
         {
-            if (effectChannel[i].isPlaying == false || effectChannel[i] == null)
+            if (effectChannel[i] != null && effectChannel[i].isPlaying == false)
             {
                 effectChannel[i].clip = effectDic[_keyName];
                 effectChannel[i].Play();
@@ -201,10 +201,11 @@ public class SoundManager : MonoBehaviour
         if (!isBGMOn)
         {
             bgmChannel.volume = 0;
-            return;
         }
-        
-        bgmChannel.volume = _volume;
+        else
+        {
+            bgmChannel.volume = _volume;
+        }
 
         for (int i = 0; i < effectChannel.Count; i++)
         {

@@ -45,8 +45,7 @@ public class TotorialPuzzle : MonoBehaviour
 
             if (i > 0)
             {
-                if (piece[i].GetComponent<PolygonCollider2D>() == null ||
-                    piece[i].GetComponent<BoxCollider2D>() == null)
+                if (piece[i].GetComponent<BoxCollider2D>() == null)
                 {
                     piece[i].AddComponent<BoxCollider2D>();
 
@@ -134,6 +133,7 @@ public class TotorialPuzzle : MonoBehaviour
         int maxVertical = y;
         Vector3 blackPiecePosition = Vector3.zero;
 
+        transList.Clear();
         transList.Add(blackPiecePosition);
 
         for (int j = 1; j <= maxVertical; j++)

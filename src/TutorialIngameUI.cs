@@ -234,6 +234,7 @@ public class TutorialIngameUI : MonoBehaviour
 
     public void GetBtnHint()
     {
+        if (GameDataManager.Instance.hintNum <= 0) return;
         SoundManager.Instance.PlayEffect("ui_hint");
 
         if (corTutorial != null)

@@ -48,6 +48,7 @@ public class TutorialUI : MonoBehaviour {
             if(GameDataManager.Instance.isTutorialFirstStep == true && GameDataManager.Instance.isTutorialSecondStep == true)
             {
                 DestroyTutorial();
+                return;
             }
         }
         Instance = this;
@@ -298,7 +299,7 @@ public class TutorialUI : MonoBehaviour {
         fadeLock.DOFade(0.9f, 0f);
         txtWelcome.text = "You can Get Free hints.\n Thankyou.";
         fadeLock.DOFade(0f, 1f).SetDelay(4f);
-        txtWelcome.GetComponent<Image>().DOFade(0f,1f).SetDelay(4f);
+        txtWelcome.DOFade(0f,1f).SetDelay(4f);
         Invoke("FinishTutorial", 5f);
     }
 

@@ -221,12 +221,12 @@ public class UIManager : MonoBehaviour {
 			}
 		}
 
-		if (GameDataManager.Instance.isSuccessed.Length % 4 == 0)
+		if (galleryCount == 0)
 			galleryRow--;
 
 		float fGridCellFullHeight = stageScrollContentsArea.GetComponent<GridLayoutGroup>().cellSize.y + stageScrollContentsArea.GetComponent<GridLayoutGroup>().spacing.y; //기본 퍼즐 한개 상하 높이 합
 
-		puzzleContentHeight = stageBtn.Length / 4 * fGridCellFullHeight + (stageScrollContentsArea.GetComponent<GridLayoutGroup>().padding.top + stageScrollContentsArea.GetComponent<GridLayoutGroup>().padding.bottom) * 1.5f + 120;
+		puzzleContentHeight = (stageBtn.Length + 3) / 4 * fGridCellFullHeight + (stageScrollContentsArea.GetComponent<GridLayoutGroup>().padding.top + stageScrollContentsArea.GetComponent<GridLayoutGroup>().padding.bottom) * 1.5f + 120;
 		rtPuzzleContent.sizeDelta = new Vector2(rtPuzzleContent.sizeDelta.x, puzzleContentHeight);
 
 		galleryContentHeight = galleryRow * fGridCellFullHeight + (stageScrollContentsArea.GetComponent<GridLayoutGroup>().padding.top + stageScrollContentsArea.GetComponent<GridLayoutGroup>().padding.bottom) * 1.5f + 120;

@@ -5,8 +5,8 @@ public class UISkill : MonoBehaviour {
 	public GameObject[] btnSkillGroup;
 	void ButtonRefresh() {
 		for(int i=0;i< btnSkillGroup.Length;i++) {
-			btnSkillGroup[i].SetActive(true);
 			btnSkillGroup[i].SetActive(false);
+			btnSkillGroup[i].SetActive(true);
 		}
 	}
 }

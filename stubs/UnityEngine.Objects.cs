@@ -201,6 +201,8 @@ namespace UnityEngine
             Engine.invokes.Add(new Engine.Scheduled { owner = this, method = m, time = Time.time + time });
         }
 
+        public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(s => s.owner == this && s.method.Name == methodName);
+
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             if (!gameObject.activeInHierarchy)

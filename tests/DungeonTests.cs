@@ -79,9 +79,9 @@ namespace Tests
             Run("press EnemyManager.GetBtnFloorClearPopupOpen");
             Assert.Equal("1F Clear!", TextOf("txt_floorClear"));
             Assert.Equal("605B", TextOf("txt_floorRewardCoin"));
-            Assert.Equal("110", TextOf("txt_floorRewardJam"));
+            Assert.Equal("55", TextOf("txt_floorRewardJam"));
             Assert.Equal("605C", TextOf("txt_floorRewardCoinAds"));
-            Assert.Equal("110A", TextOf("txt_floorRewardJamAds"));
+            Assert.Equal("550", TextOf("txt_floorRewardJamAds"));
             string coins = Data.big_coin.ToString();
             int jam = Data.i_jam;
             Run("press EnemyManager.GetBtnNormalReward");
@@ -96,6 +96,13 @@ namespace Tests
             Assert.Equal((long.Parse(coins) + 60500 + 605000).ToString(), Data.big_coin.ToString());
             Assert.Equal(jam + 55 + 550, Data.i_jam);
             Assert.False(Obj("rtPopupFloorClear").activeSelf);
+
+            Saved("I_EnemyLevel", 700);
+            Start();
+            coins = Data.big_coin.ToString();
+            Run("press EnemyManager.GetBtnFloorClearPopupOpen");
+            Run("press EnemyManager.GetBtnAdsReward");
+            Assert.Equal((long.Parse(coins) + 700L * 700 * 5000).ToString(), Data.big_coin.ToString());
         }
 
         [Fact]

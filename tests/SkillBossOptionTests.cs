@@ -59,6 +59,19 @@ namespace Tests
             Assert.False(Obj("btn_Reward").GetComponent<Button>().interactable);
             Run("press SkillCoinDrop.GetRewardButton");
             Assert.Equal(120, Data.i_jam);
+
+            Saved("I_EnemyLevel", 700);
+            Start();
+            Run("press UIBottom.GetButtonSkillUpgrade");
+            Run("press SkillCoinDrop.GetRewardButton");
+            Assert.Equal(120, Data.i_jam);
+            Assert.Equal("245G", TextOf("SkillCoinDrop/text_coinValue"));
+            Saved("I_jam", 7000);
+            Start();
+            string coins = Data.big_coin.ToString();
+            Run("press UIBottom.GetButtonSkillUpgrade");
+            Run("press SkillCoinDrop.GetBtnSkillCoinDrop");
+            Assert.Equal((long.Parse(coins) + 700L * 700 * 5000).ToString(), Data.big_coin.ToString());
         }
 
         [Fact]
@@ -117,7 +130,7 @@ namespace Tests
             Assert.Equal("Lv.1(+10%)", TextOf("SkillLeadership/text_skillLv"));
             Run("press UIBottom.GetButtonGunUpgrade");
             Assert.Equal("+2", TextOf("PlayerGunUpgradeUI/text_skillDMG"));
-            Assert.Equal("+220", TextOf("AssistGunFire/text_skillDMG"));
+            Assert.Equal("+200", TextOf("AssistGunFire/text_skillDMG"));
 
             Start();
             Assert.Equal(950, Data.i_jam);
