@@ -126,9 +126,7 @@ public class AssistCannon : MonoBehaviour
 
         if (GameDataManager.Instance.i_skillLeadershipLv >= 1)
         {
-            float tmpDMGBoosterSkill = SkillManager.Instance.SkillLeaderShip(f_CannonDmg);
-
-            f_CannonDmg += tmpDMGBoosterSkill;
+            f_CannonDmg += SkillManager.Instance.SkillLeaderShip(f_CannonDmg);
         }
 
 
@@ -206,9 +204,8 @@ public class AssistCannon : MonoBehaviour
             {
                 text_skillDMG.gameObject.SetActive(true);
 
-                float tmpSkillLeaderDMG = SkillManager.Instance.SkillLeaderShip(GameDataManager.Instance.i_assistCannonLevel * GameDataManager.Instance.i_assistCannonLevel + basicAtkValue);
-                string tmpSkillLeaderDmgString = BigIn.Tostringbig((int)tmpSkillLeaderDMG);
-                text_skillDMG.text = "+" + tmpSkillLeaderDmgString;
+                float buffDamage = SkillManager.Instance.SkillLeaderShip(GameDataManager.Instance.i_assistCannonLevel * GameDataManager.Instance.i_assistCannonLevel + basicAtkValue);
+                text_skillDMG.text = "+" + BigIn.Tostringbig((int)buffDamage);
             }
             else
             {
@@ -219,9 +216,7 @@ public class AssistCannon : MonoBehaviour
             {
                 text_atkValue.DOKill();
 
-                int tmpHits = (int)f_CannonDmg * 5;
-
-                text_atkValue.text = BigIn.Tostringbig(tmpHits);
+                text_atkValue.text = BigIn.Tostringbig((int)f_CannonDmg * 5);
                 text_atkValue.color = GameDataManager.Instance.color_DMGBoosterText;
             }
             else

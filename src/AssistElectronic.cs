@@ -84,8 +84,7 @@ public class AssistElectronic : MonoBehaviour {
         f_ElectronicDmg = GameDataManager.Instance.i_assistElectronicLevel * GameDataManager.Instance.i_assistElectronicLevel + basicAtkValue;
         l_lvUpPrice = GameDataManager.Instance.i_assistElectronicLevel * GameDataManager.Instance.i_assistElectronicLevel * 170 + 100000;
         if (GameDataManager.Instance.i_skillLeadershipLv >= 1) {
-            float buffDamage = SkillManager.Instance.SkillLeaderShip(f_ElectronicDmg);
-            f_ElectronicDmg += buffDamage;
+            f_ElectronicDmg += SkillManager.Instance.SkillLeaderShip(f_ElectronicDmg);
         }
         ButtonUpdate();
     }
@@ -104,8 +103,8 @@ public class AssistElectronic : MonoBehaviour {
             text_buyPrice.gameObject.SetActive(true);
             img_buyCoinIcon.gameObject.SetActive(true);
 
-            text_buyPrice.text = BigIn.Tostringbig((BigInteger)GunManager.Instance.i_elecPrice);
-            if (GameDataManager.Instance.big_coin >= (BigInteger)GunManager.Instance.i_elecPrice) {
+            text_buyPrice.text = BigIn.Tostringbig(GunManager.Instance.i_elecPrice);
+            if (GameDataManager.Instance.big_coin >= GunManager.Instance.i_elecPrice) {
                 btn_buy.interactable = true;
                 text_buy.color = Color.white;
                 text_buyPrice.color = Color.white;
@@ -131,8 +130,8 @@ public class AssistElectronic : MonoBehaviour {
             img_coin.gameObject.SetActive(true);
 
             text_lv.text = "Taser Gun Lv." + GameDataManager.Instance.i_assistElectronicLevel.ToString();
-            text_price.text = BigIn.Tostringbig((BigInteger)l_lvUpPrice);
-            if (GameDataManager.Instance.big_coin >= (BigInteger)l_lvUpPrice) {
+            text_price.text = BigIn.Tostringbig(l_lvUpPrice);
+            if (GameDataManager.Instance.big_coin >= l_lvUpPrice) {
                 btn_assistElectronic.interactable = true;
                 text_price.color = Color.white;
                 img_coin.color = Color.white;
@@ -144,19 +143,16 @@ public class AssistElectronic : MonoBehaviour {
             if (GameDataManager.Instance.i_skillLeadershipLv >= 1) {
                 text_skillDMG.gameObject.SetActive(true);
                 float buffDamage = SkillManager.Instance.SkillLeaderShip(GameDataManager.Instance.i_assistElectronicLevel * GameDataManager.Instance.i_assistElectronicLevel + basicAtkValue);
-                string cvt_buffDamage = BigIn.Tostringbig((BigInteger)(int)buffDamage);
-                text_skillDMG.text = "+" + cvt_buffDamage;
+                text_skillDMG.text = "+" + BigIn.Tostringbig((int)buffDamage);
             } else {
                 text_skillDMG.gameObject.SetActive(false);
             }
             if(SkillManager.Instance.isSkillFiveHitMode == true) {
                 text_atkValue.DOKill();
-                int Boost_Dmg = (int)f_ElectronicDmg * 5;
-                text_atkValue.text = BigIn.Tostringbig((BigInteger)Boost_Dmg);
+                text_atkValue.text = BigIn.Tostringbig((int)f_ElectronicDmg * 5);
                 text_atkValue.color = GameDataManager.Instance.color_DMGBoosterText;
             } else {
-                int Normal_Dmg = (int)f_ElectronicDmg;
-                text_atkValue.text = BigIn.Tostringbig((BigInteger)Normal_Dmg);
+                text_atkValue.text = BigIn.Tostringbig((int)f_ElectronicDmg);
                 text_atkValue.color = GameDataManager.Instance.color_normalText;
             }
             if (GameDataManager.Instance.i_skillAssistantSpeedLv < 1) {
@@ -175,8 +171,8 @@ public class AssistElectronic : MonoBehaviour {
     public void GetButtonAssistElectronicLevelUp() {
         SoundManager.Instance.PlayEffect("upgrade_button");
         if (GameDataManager.Instance.i_assistElectronicLevel == 0) {
-            if (GameDataManager.Instance.big_coin >= (BigInteger)GunManager.Instance.i_elecPrice) {
-                GameDataManager.Instance.big_coin -= (BigInteger)GunManager.Instance.i_elecPrice;
+            if (GameDataManager.Instance.big_coin >= GunManager.Instance.i_elecPrice) {
+                GameDataManager.Instance.big_coin -= GunManager.Instance.i_elecPrice;
                 GameDataManager.Instance.DataSaveCoinJam();
                 InGameUIManager.Instance.CoinUpdatedCuzUsed();
 
@@ -187,8 +183,8 @@ public class AssistElectronic : MonoBehaviour {
                 ptcl_Electronic.gameObject.SetActive(true);
             }
         } else {
-            if (GameDataManager.Instance.big_coin >= (BigInteger)l_lvUpPrice) {
-                GameDataManager.Instance.big_coin -= (BigInteger)l_lvUpPrice;
+            if (GameDataManager.Instance.big_coin >= l_lvUpPrice) {
+                GameDataManager.Instance.big_coin -= l_lvUpPrice;
                 GameDataManager.Instance.DataSaveCoinJam();
                 InGameUIManager.Instance.CoinUpdatedCuzUsed();
 

@@ -79,8 +79,7 @@ public class AssistGunFire : MonoBehaviour {
         f_FireDmg = GameDataManager.Instance.i_assistFireLevel * GameDataManager.Instance.i_assistFireLevel + basicAtkValue;
         l_lvUpPrice = GameDataManager.Instance.i_assistFireLevel * GameDataManager.Instance.i_assistFireLevel * 120 + 10000;
         if (GameDataManager.Instance.i_skillLeadershipLv >= 1) {
-            float buffDamage = SkillManager.Instance.SkillLeaderShip(f_FireDmg);
-            f_FireDmg += buffDamage;
+            f_FireDmg += SkillManager.Instance.SkillLeaderShip(f_FireDmg);
         }
         ButtonUpdate();
     }
@@ -100,8 +99,8 @@ public class AssistGunFire : MonoBehaviour {
             img_buyCoinIcon.gameObject.SetActive(true);
 
 
-            text_buyPrice.text = BigIn.Tostringbig((BigInteger)GunManager.Instance.i_firePrice);
-            if (GameDataManager.Instance.big_coin >= (BigInteger)GunManager.Instance.i_firePrice) {
+            text_buyPrice.text = BigIn.Tostringbig(GunManager.Instance.i_firePrice);
+            if (GameDataManager.Instance.big_coin >= GunManager.Instance.i_firePrice) {
                 btn_buy.interactable = true;
                 text_buy.color = Color.white;
                 text_buyPrice.color = Color.white;
@@ -127,8 +126,8 @@ public class AssistGunFire : MonoBehaviour {
             img_coin.gameObject.SetActive(true);
 
             text_GunName_Lv.text = "Fire blaster Lv." + GameDataManager.Instance.i_assistFireLevel.ToString();
-            text_price.text = BigIn.Tostringbig((BigInteger)l_lvUpPrice);
-            if (GameDataManager.Instance.big_coin >= (BigInteger)l_lvUpPrice) {
+            text_price.text = BigIn.Tostringbig(l_lvUpPrice);
+            if (GameDataManager.Instance.big_coin >= l_lvUpPrice) {
                 btn_assistGunFire.interactable = true;
                 text_price.color = Color.white;
                 img_coin.color = Color.white;
@@ -141,19 +140,16 @@ public class AssistGunFire : MonoBehaviour {
             if (GameDataManager.Instance.i_skillLeadershipLv >= 1) {
                 text_skillDMG.gameObject.SetActive(true);
                 float buffDamage = SkillManager.Instance.SkillLeaderShip(GameDataManager.Instance.i_assistFireLevel * GameDataManager.Instance.i_assistFireLevel + basicAtkValue);
-                string cvt_buffDamage = BigIn.Tostringbig((BigInteger)(int)buffDamage);
-                text_skillDMG.text = "+" + cvt_buffDamage;
+                text_skillDMG.text = "+" + BigIn.Tostringbig((int)buffDamage);
             } else {
                 text_skillDMG.gameObject.SetActive(false);
             }
             if (SkillManager.Instance.isSkillFiveHitMode == true) {
                 text_atkValue.DOKill();
-                int Boost_Dmg = (int)f_FireDmg * 5;
-                text_atkValue.text = BigIn.Tostringbig((BigInteger)Boost_Dmg);
+                text_atkValue.text = BigIn.Tostringbig((int)f_FireDmg * 5);
                 text_atkValue.color = GameDataManager.Instance.color_DMGBoosterText;
             } else {
-                int Normal_Dmg = (int)f_FireDmg;
-                text_atkValue.text = BigIn.Tostringbig((BigInteger)Normal_Dmg);
+                text_atkValue.text = BigIn.Tostringbig((int)f_FireDmg);
                 text_atkValue.color = GameDataManager.Instance.color_normalText;
             }
             if (GameDataManager.Instance.i_skillAssistantSpeedLv < 1) {
@@ -174,8 +170,8 @@ public class AssistGunFire : MonoBehaviour {
         SoundManager.Instance.PlayEffect("upgrade_button");
         if (GameDataManager.Instance.i_assistFireLevel == 0) {
             Debug.Log("GameDataManager.Instance.big_coin = " + GameDataManager.Instance.big_coin);
-            if (GameDataManager.Instance.big_coin >= (BigInteger)GunManager.Instance.i_firePrice) {
-                GameDataManager.Instance.big_coin -= (BigInteger)GunManager.Instance.i_firePrice;
+            if (GameDataManager.Instance.big_coin >= GunManager.Instance.i_firePrice) {
+                GameDataManager.Instance.big_coin -= GunManager.Instance.i_firePrice;
                 GameDataManager.Instance.DataSaveCoinJam();
                 InGameUIManager.Instance.CoinUpdatedCuzUsed();
 
@@ -187,8 +183,8 @@ public class AssistGunFire : MonoBehaviour {
                 ptcl_Fire.gameObject.SetActive(true);
             }
         } else {
-            if (GameDataManager.Instance.big_coin >= (BigInteger)l_lvUpPrice) {
-                GameDataManager.Instance.big_coin -= (BigInteger)l_lvUpPrice;
+            if (GameDataManager.Instance.big_coin >= l_lvUpPrice) {
+                GameDataManager.Instance.big_coin -= l_lvUpPrice;
                 GameDataManager.Instance.DataSaveCoinJam();
                 InGameUIManager.Instance.CoinUpdatedCuzUsed();
 

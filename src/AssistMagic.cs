@@ -115,8 +115,7 @@ public class AssistMagic : MonoBehaviour {
 
         if (GameDataManager.Instance.i_skillLeadershipLv >= 1)
         {
-            float f = SkillManager.Instance.SkillLeaderShip(f_MagicDmg);
-            f_MagicDmg += f;
+            f_MagicDmg += SkillManager.Instance.SkillLeaderShip(f_MagicDmg);
                     }
         ButtonUpdate();
     }
@@ -137,8 +136,8 @@ public class AssistMagic : MonoBehaviour {
             text_buy.gameObject.SetActive(true);
             text_buyPrice.gameObject.SetActive(true);
             img_buyCoinIcon.gameObject.SetActive(true);
-            text_buyPrice.text = BigIn.Tostringbig((ScottGarland.BigInteger)GunManager.Instance.i_magicPrice);
-            if (GameDataManager.Instance.big_coin >= (ScottGarland.BigInteger)GunManager.Instance.i_magicPrice)
+            text_buyPrice.text = BigIn.Tostringbig(GunManager.Instance.i_magicPrice);
+            if (GameDataManager.Instance.big_coin >= GunManager.Instance.i_magicPrice)
             {
                 btn_buy.interactable = true;
                 text_buy.color = Color.white;
@@ -173,12 +172,12 @@ public class AssistMagic : MonoBehaviour {
             img_coin.gameObject.SetActive(true);
             
             text_lv.text = "Magic Stick Lv." + GameDataManager.Instance.i_assistMagicianLevel.ToString();
-            text_price.text = BigIn.Tostringbig((ScottGarland.BigInteger)l_lvUpPrice);
-            text_atkValue.text = BigIn.Tostringbig((ScottGarland.BigInteger)(int)f_MagicDmg);
+            text_price.text = BigIn.Tostringbig(l_lvUpPrice);
+            text_atkValue.text = BigIn.Tostringbig((int)f_MagicDmg);
 
 
 
-            if (GameDataManager.Instance.big_coin >= (ScottGarland.BigInteger)l_lvUpPrice)
+            if (GameDataManager.Instance.big_coin >= l_lvUpPrice)
             {
                 btn_assistMagic.interactable = true;
                 text_price.color = Color.white;
@@ -194,9 +193,8 @@ public class AssistMagic : MonoBehaviour {
             if (GameDataManager.Instance.i_skillLeadershipLv >= 1)
             {
                 text_skillDMG.gameObject.SetActive(true);
-                float f = SkillManager.Instance.SkillLeaderShip(GameDataManager.Instance.i_assistMagicianLevel * GameDataManager.Instance.i_assistMagicianLevel + basicAtkValue);
-                string s = BigIn.Tostringbig((ScottGarland.BigInteger)(int)f);
-                text_skillDMG.text = "+" + s;
+                float buffDamage = SkillManager.Instance.SkillLeaderShip(GameDataManager.Instance.i_assistMagicianLevel * GameDataManager.Instance.i_assistMagicianLevel + basicAtkValue);
+                text_skillDMG.text = "+" + BigIn.Tostringbig((int)buffDamage);
             }
 
             else
@@ -208,13 +206,12 @@ public class AssistMagic : MonoBehaviour {
             if (SkillManager.Instance.isSkillFiveHitMode)
             {
                 text_atkValue.DOKill();
-                long five = (long)f_MagicDmg*5;
-                text_atkValue.text = five.ToString();
+                text_atkValue.text = ((long)f_MagicDmg*5).ToString();
                 text_atkValue.color = GameDataManager.Instance.color_DMGBoosterText;
             }
             else
             {
-                text_atkValue.text = BigIn.Tostringbig((ScottGarland.BigInteger)(int)f_MagicDmg);
+                text_atkValue.text = BigIn.Tostringbig((int)f_MagicDmg);
                 text_atkValue.color = GameDataManager.Instance.color_normalText;
             }
 
@@ -226,9 +223,9 @@ public class AssistMagic : MonoBehaviour {
             else
             {
                 text_skillAssistantSpeed.gameObject.SetActive(true);
-                float d = GameDataManager.Instance.i_skillAssistantSpeedLv * 0.1f;
-                text_skillAssistantSpeed.text = "-"+d;
-                duration = 6.5f - d;
+                float buffRate = GameDataManager.Instance.i_skillAssistantSpeedLv * 0.1f;
+                text_skillAssistantSpeed.text = "-"+buffRate;
+                duration = 6.5f - buffRate;
                 text_duration.text = duration.ToString();
             }
         }
@@ -241,9 +238,9 @@ public class AssistMagic : MonoBehaviour {
 
         if (GameDataManager.Instance.i_assistMagicianLevel == 0)
         {
-            if(GameDataManager.Instance.big_coin >= (ScottGarland.BigInteger)GunManager.Instance.i_magicPrice)
+            if(GameDataManager.Instance.big_coin >= GunManager.Instance.i_magicPrice)
             {
-                GameDataManager.Instance.big_coin -= (ScottGarland.BigInteger)GunManager.Instance.i_magicPrice;
+                GameDataManager.Instance.big_coin -= GunManager.Instance.i_magicPrice;
 
                 GameDataManager.Instance.DataSaveCoinJam();
                 InGameUIManager.Instance.CoinUpdatedCuzUsed();
@@ -255,9 +252,9 @@ public class AssistMagic : MonoBehaviour {
         }
         else
         {
-            if(GameDataManager.Instance.big_coin >= (ScottGarland.BigInteger)l_lvUpPrice)
+            if(GameDataManager.Instance.big_coin >= l_lvUpPrice)
             {
-                GameDataManager.Instance.big_coin -= (ScottGarland.BigInteger)l_lvUpPrice;
+                GameDataManager.Instance.big_coin -= l_lvUpPrice;
 
                 GameDataManager.Instance.DataSaveCoinJam();
 

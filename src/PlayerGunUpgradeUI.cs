@@ -90,15 +90,13 @@ public class PlayerGunUpgradeUI : MonoBehaviour
 
 
         text_gunLv.text = gunType + " Lv." + GameDataManager.Instance.i_playerGunLevel;
-        long priceOutPut = GunManager.Instance.i_gunUpgradePrice;
-        text_lvUpPrice.text = BigIn.Tostringbig(priceOutPut);
+        text_lvUpPrice.text = BigIn.Tostringbig(GunManager.Instance.i_gunUpgradePrice);
 
         if (GameDataManager.Instance.i_skillLeadershipLv >= 1)
         {
             text_skillDMG.gameObject.SetActive(true);
             float dmg =  SkillManager.Instance.SkillLeaderShip(GunManager.Instance.f_gunDmg);
-            string tempDmg = BigIn.Tostringbig((int)dmg);
-            text_skillDMG.text = "+" + tempDmg;
+            text_skillDMG.text = "+" + BigIn.Tostringbig((int)dmg);
         }
         else
         {
@@ -118,14 +116,12 @@ public class PlayerGunUpgradeUI : MonoBehaviour
         if (SkillManager.Instance.isSkillFiveHitMode == true)
         {
             text_gunAtkValue.DOKill(false);
-            int dmg5Hit = (int)gunDamage * 5;
-            text_gunAtkValue.text = BigIn.Tostringbig(dmg5Hit);
+            text_gunAtkValue.text = BigIn.Tostringbig((int)gunDamage * 5);
             text_gunAtkValue.color = GameDataManager.Instance.color_DMGBoosterText;
         }
         else
         {
-            int tempDMG = (int)gunDamage;
-            text_gunAtkValue.text = BigIn.Tostringbig(tempDMG);
+            text_gunAtkValue.text = BigIn.Tostringbig((int)gunDamage);
             text_gunAtkValue.color = GameDataManager.Instance.color_normalText;
         }
 

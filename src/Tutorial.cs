@@ -80,7 +80,7 @@ public class Tutorial : MonoBehaviour {
 
     private void Update() {
         // Waits until the tapping hint has finished and the player can afford the gun upgrade.
-        if ( GameDataManager.Instance.big_coin >= (ScottGarland.BigInteger)GunManager.Instance.i_gunUpgradePrice
+        if ( GameDataManager.Instance.big_coin >= GunManager.Instance.i_gunUpgradePrice
             && isUpgradeOnce == false
             && isHandeFinished ) {
 
@@ -109,7 +109,7 @@ public class Tutorial : MonoBehaviour {
         upgrade.gameObject.SetActive( true );
 
         int nowLv = GameDataManager.Instance.i_playerGunLevel;
-        txtUpgeadePrice.text = BigIn.Tostringbig( (ScottGarland.BigInteger)GunManager.Instance.i_gunUpgradePrice );
+        txtUpgeadePrice.text = BigIn.Tostringbig( GunManager.Instance.i_gunUpgradePrice );
 
         // Loops forever (-1) until DOKill below stops it when the tutorial ends.
         btn_Upgrade.DOPunchScale( Vector3.one * 0.05f, 0.7f, 10, 1 ).SetLoops( -1, LoopType.Yoyo );
