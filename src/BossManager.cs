@@ -117,10 +117,9 @@ public class BossManager : MonoBehaviour
         float f_CriticalPercent = Random.Range(0f, 1f);
         if (f_CriticalPercent <= 0.1f)
         {
-            int i_Random = 7 + GameDataManager.Instance.i_OutStoreCriticalLevel;
-            Dmg *= i_Random;
-            int Damage = (int)Dmg;
-            bossHP -= Damage;
+            int i_criticalDamageBaseValue = 7 + GameDataManager.Instance.i_OutStoreCriticalLevel;
+            Dmg *= i_criticalDamageBaseValue;
+            bossHP -= (int)Dmg;
             InGameUIManager.Instance.BossHPBarUpdate(i_bossHP[i_bossIndex], bossHP, Dmg);
             CriticalAnimation();
         }
@@ -131,8 +130,7 @@ public class BossManager : MonoBehaviour
                 Dmg *= 5;
             }
 
-            int Damage = (int)Dmg;
-            bossHP -= Damage;
+            bossHP -= (int)Dmg;
             InGameUIManager.Instance.BossHPBarUpdate(i_bossHP[i_bossIndex], bossHP, Dmg);
             Invoke("BossHitAnimation", 0.1f);
         }

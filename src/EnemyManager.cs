@@ -176,8 +176,7 @@ public class EnemyManager : MonoBehaviour
             i_enemyReward +=(int) _bonusCoin;
         }
 
-        float _i_jamReward = GameDataManager.Instance.i_EnemyLevel * 1.8f;
-        i_jamReward = (int)_i_jamReward;
+        i_jamReward = (int)(GameDataManager.Instance.i_EnemyLevel * 1.8f);
         i_enemyHP = i_enemyFullHP;
         StartCoroutine(HPBarLateUpdate());
     }
@@ -210,8 +209,7 @@ public class EnemyManager : MonoBehaviour
             //10% 확률이다.
             int i_criticalDamageBaseValue = 7 + GameDataManager.Instance.i_OutStoreCriticalLevel;
             Dmg = Dmg * i_criticalDamageBaseValue;
-            int _Dmg = (int)Dmg;
-            i_enemyHP -= _Dmg;
+            i_enemyHP -= (int)Dmg;
             InGameUIManager.Instance.HPBARUpdate(i_enemyFullHP, i_enemyHP, Dmg);
             Invoke("CriticalAnimation", 0.1f);
         }
@@ -222,8 +220,7 @@ public class EnemyManager : MonoBehaviour
             {
                 Dmg = Dmg * 5f;
             }
-            int _Dmg = (int)Dmg;
-            i_enemyHP -= _Dmg;
+            i_enemyHP -= (int)Dmg;
             InGameUIManager.Instance.HPBARUpdate(i_enemyFullHP, i_enemyHP, Dmg);
             Invoke("EnemyHitAnimation", 0.1f);
         }
@@ -394,14 +391,14 @@ public class EnemyManager : MonoBehaviour
     void GunUIMove(int index)
     {
         float posX = img_ui_enemyDot[index].GetComponent<RectTransform>().localPosition.x - 55f;
-        Vector3 GunUIdectPos = new Vector2(posX,img_ui_playerGun.GetComponent<RectTransform>().localPosition.y);
+        Vector3 gunUIDestPos = new Vector2(posX,img_ui_playerGun.GetComponent<RectTransform>().localPosition.y);
         if(index==9)
         {
-            img_ui_playerGun.GetComponent<RectTransform>().localPosition = GunUIdectPos;
+            img_ui_playerGun.GetComponent<RectTransform>().localPosition = gunUIDestPos;
         }
         else
         {
-            img_ui_playerGun.GetComponent<RectTransform>().DOAnchorPos(GunUIdectPos, 0.15f);
+            img_ui_playerGun.GetComponent<RectTransform>().DOAnchorPos(gunUIDestPos, 0.15f);
         }
         
     }
@@ -463,11 +460,11 @@ public class EnemyManager : MonoBehaviour
 
 
         //보상보여주기
-        BigInteger i_coinReward = GameDataManager.Instance.i_EnemyLevel * GameDataManager.Instance.i_EnemyLevel * 500;
+        BigInteger big_coinReward = GameDataManager.Instance.i_EnemyLevel * GameDataManager.Instance.i_EnemyLevel * 500;
         int i_jamReward = GameDataManager.Instance.i_EnemyLevel * 5;
-        txt_floorRewardCoin.text =BigIn.Tostringbig(i_coinReward);
+        txt_floorRewardCoin.text =BigIn.Tostringbig(big_coinReward);
         txt_floorRewardJam.text = BigIn.Tostringbig(i_jamReward);
-        txt_floorRewardCoinAds.text = BigIn.Tostringbig(i_coinReward*10);
+        txt_floorRewardCoinAds.text = BigIn.Tostringbig(big_coinReward*10);
         txt_floorRewardJamAds.text = BigIn.Tostringbig(i_jamReward*10);
         
     }
@@ -476,9 +473,9 @@ public class EnemyManager : MonoBehaviour
     {
         SoundManager.Instance.PlayEffect("normal_button");
         //적레벨 제곱 * 500
-        BigInteger i_coinReward = GameDataManager.Instance.i_EnemyLevel * GameDataManager.Instance.i_EnemyLevel * 500;
+        BigInteger big_coinReward = GameDataManager.Instance.i_EnemyLevel * GameDataManager.Instance.i_EnemyLevel * 500;
         int i_jamReward = GameDataManager.Instance.i_EnemyLevel * 5;
-        GameDataManager.Instance.big_coin += i_coinReward;
+        GameDataManager.Instance.big_coin += big_coinReward;
         GameDataManager.Instance.i_jam += i_jamReward;
         GameDataManager.Instance.DataSaveCoinJam();
         InGameUIManager.Instance.CoinJamUpdateByEnemyKilled();
@@ -488,9 +485,9 @@ public class EnemyManager : MonoBehaviour
 
     public void GetBtnAdsReward()
     {
-        BigInteger i_coinReward = (BigInteger)GameDataManager.Instance.i_EnemyLevel * GameDataManager.Instance.i_EnemyLevel * 500*10;
+        BigInteger big_coinReward = (BigInteger)GameDataManager.Instance.i_EnemyLevel * GameDataManager.Instance.i_EnemyLevel * 500*10;
         int i_jamReward = GameDataManager.Instance.i_EnemyLevel * 50;
-        GameDataManager.Instance.big_coin += i_coinReward;
+        GameDataManager.Instance.big_coin += big_coinReward;
         GameDataManager.Instance.i_jam += i_jamReward;
         GameDataManager.Instance.DataSaveCoinJam();
         InGameUIManager.Instance.CoinJamUpdateByEnemyKilled();

@@ -101,8 +101,7 @@ public class GunAnim : MonoBehaviour {
             SoundManager.Instance.PlayEffect("gun_2");
 
         goGunRight[i_gunSelectIndex].transform.localPosition = new Vector2(0.1f, -0.02f);
-        Vector3 targ = new Vector3(0, 0, -1);
-        goGunRight[i_gunSelectIndex].transform.DORotate(targ, 0);
+        goGunRight[i_gunSelectIndex].transform.DORotate(new Vector3(0, 0, -1), 0);
 
 
         goGunRight[i_gunSelectIndex].transform.DOLocalMove(Vector2.zero, 0.2f).SetDelay(0.05f);
@@ -116,8 +115,7 @@ public class GunAnim : MonoBehaviour {
         {
             ptclGunLeft[i_gunSelectIndex].Play();
             goGunLeft[i_gunSelectIndex].transform.localPosition = new Vector2(0.1f, -0.02f);
-            Vector3 targLeft = new Vector3(0, 0, 1);
-            goGunLeft[i_gunSelectIndex].transform.DORotate(targLeft, 0);
+            goGunLeft[i_gunSelectIndex].transform.DORotate(new Vector3(0, 0, 1), 0);
 
             goGunLeft[i_gunSelectIndex].transform.DOLocalMove(Vector2.zero, 0.2f).SetDelay(0.05f);
             goGunLeft[i_gunSelectIndex].transform.DORotate(Vector3.zero, 0.2f).SetDelay(0.05f);

@@ -101,8 +101,8 @@ public class GunManager : MonoBehaviour
 
         if (GameDataManager.Instance.i_OutStoreDMGLevel >= 1)
         {
-            float f = GameDataManager.Instance.i_OutStoreDMGLevel * 0.05f + 1f;
-            f_gunDmg = f_gunDmg * f;
+            float dmgSetUp = GameDataManager.Instance.i_OutStoreDMGLevel * 0.05f + 1f;
+            f_gunDmg = f_gunDmg * dmgSetUp;
         }
         i_gunUpgradePrice = GameDataManager.Instance.i_playerGunLevel * GameDataManager.Instance.i_playerGunLevel * 100 * GameDataManager.Instance.i_DungeonFloor;
 
@@ -122,8 +122,7 @@ public class GunManager : MonoBehaviour
 
         if (AdsMode.Instance.isTimeDoubleMode)
         {
-            float f = f_gunDmg * 2f;
-            EnemyManager.Instance.EnemyHit(f);
+            EnemyManager.Instance.EnemyHit(f_gunDmg * 2f);
         }
 
         else
@@ -138,8 +137,7 @@ public class GunManager : MonoBehaviour
     {
         if (AdsMode.Instance.isTimeDoubleMode)
         {
-            float f = f_gunDmg * 2f;
-            BossManager.Instance.BossHit(f);
+            BossManager.Instance.BossHit(f_gunDmg * 2f);
         }
         else
         {
