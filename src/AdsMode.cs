@@ -91,8 +91,7 @@ public class AdsMode : MonoBehaviour
         while (true)
         {
             TimeSpan durationTime = timeDoubleMode - System.DateTime.Now;
-            string str_timmer = string.Format("{0} : {1}", durationTime.Minutes, durationTime.Seconds);
-            textDoubleModeTimmer.text = str_timmer;
+            textDoubleModeTimmer.text = string.Format("{0} : {1}", durationTime.Minutes, durationTime.Seconds);
 
             if ( durationTime.Minutes <= 0 && durationTime.Seconds <= 0 ) //시간이 만료됫을때
             {
@@ -132,8 +131,7 @@ public class AdsMode : MonoBehaviour
         while (true)
         {
             TimeSpan durationTime = timeAutoMode - System.DateTime.Now;
-            string str_timmer = string.Format("{0} : {1}", durationTime.Minutes, durationTime.Seconds);
-            textAutoModeTimmer.text = str_timmer;
+            textAutoModeTimmer.text = string.Format("{0} : {1}", durationTime.Minutes, durationTime.Seconds);
 
             if (durationTime.Minutes <= 0 && durationTime.Seconds <= 0) //시간이 만료됫을때
             {

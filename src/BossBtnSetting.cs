@@ -39,10 +39,10 @@ public class BossBtnSetting : MonoBehaviour
         {
             btn_this.interactable = false;
             btn_fight.interactable = false;
-            Color COLOR = new Color(1f, 1f, 1f, 0.5f);
-            img_bossImg.color = COLOR;
-            txt_jamValue.color = COLOR;
-            img_jamIcon.color = COLOR;
+            Color newColor = new Color(1f, 1f, 1f, 0.5f);
+            img_bossImg.color = newColor;
+            txt_jamValue.color = newColor;
+            img_jamIcon.color = newColor;
 
             if (GameDataManager.Instance.i_bossIndex < index)
             {
@@ -52,7 +52,7 @@ public class BossBtnSetting : MonoBehaviour
             {
                 txt_fight.text = "Clear";
             }
-            txt_fight.color = COLOR;
+            txt_fight.color = newColor;
         }
 
         if(InGameUIManager.Instance.goTapFireEnemy.activeSelf == false)

@@ -62,13 +62,13 @@ public class GameDataManager : MonoBehaviour
         DataLoad();
     }
 
-    private BigInteger ConvertBigIntiger(string value)
+    private BigInteger ConvertBigInteger(string value)
     {
         BigInteger tmpVariable = 0;
         for (int i = 0; i < value.Length; i++)
         {
-            tmpVariable *= (BigInteger)10;
-            tmpVariable += (BigInteger)(value[i] - '0');
+            tmpVariable *= 10;
+            tmpVariable += value[i] - '0';
         }
         return tmpVariable;
     }
@@ -81,7 +81,7 @@ public class GameDataManager : MonoBehaviour
 
         i_jam = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("I_jam", 0);
         str_savedata_coin = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetString("Str_savedata_coin", "0");
-        big_coin = ConvertBigIntiger(str_savedata_coin);
+        big_coin = ConvertBigInteger(str_savedata_coin);
 
         CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetBool("Is_opened_gun_0", true);
 
@@ -115,8 +115,7 @@ public class GameDataManager : MonoBehaviour
 
         for (int i = 0; i < is_opened_gun.Length; i++)
         {
-            string tmpS = "Is_opened_gun_" + i;
-            is_opened_gun[i] = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetBool(tmpS, false);
+            is_opened_gun[i] = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetBool("Is_opened_gun_" + i, false);
         }
 
 
@@ -140,8 +139,7 @@ public class GameDataManager : MonoBehaviour
      
         CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("I_jam", i_jam);
 
-        string tmpString = big_coin.ToString();
-        CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetString("Str_savedata_coin", tmpString);
+        CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetString("Str_savedata_coin", big_coin.ToString());
 
     }
 
@@ -207,8 +205,7 @@ public class GameDataManager : MonoBehaviour
 
         for (int i = 0; i < is_opened_gun.Length; i++)
         {
-            string tmpS = "Is_opened_gun_" + i;
-            CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetBool(tmpS, is_opened_gun[i]);
+            CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetBool("Is_opened_gun_" + i, is_opened_gun[i]);
 
         }
         CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("I_gun_equiped_index", i_gun_equiped_index);
@@ -225,8 +222,7 @@ public class GameDataManager : MonoBehaviour
         CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("I_jam", 0);
 
         big_coin = 0;
-        string tmpString = big_coin.ToString();
-        CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetString("Str_savedata_coin", tmpString);
+        CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetString("Str_savedata_coin", big_coin.ToString());
 
         CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("I_playerGunLevel", 1);
 
@@ -253,8 +249,7 @@ public class GameDataManager : MonoBehaviour
 
         for (int i = 0; i < is_opened_gun.Length; i++)
         {
-            string tmpS = "Is_opened_gun_" + i;
-            CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetBool(tmpS, false);
+            CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetBool("Is_opened_gun_" + i, false);
         }
 
         CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetBool("IsOutStoreNow", false);
@@ -274,8 +269,7 @@ public class GameDataManager : MonoBehaviour
     public void DataRESETByOutStore()
     {
         big_coin = 0;
-        string tmpString = big_coin.ToString();
-        CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetString("Str_savedata_coin", tmpString);
+        CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetString("Str_savedata_coin", big_coin.ToString());
 
         CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("I_playerGunLevel", 1);
 

@@ -92,8 +92,7 @@ public class InGameUIManager : MonoBehaviour
         this.txt_floor.text = GameDataManager.Instance.i_DungeonFloor + "F";
 
         // The damage overlay starts fully transparent so nothing shows before the first hit.
-        Color imgHPdmgColor = new Color(1, 1, 1, 0);
-        this.rtHPDamage.GetComponent<Image>().color = imgHPdmgColor;
+        this.rtHPDamage.GetComponent<Image>().color = new Color(1, 1, 1, 0);
 
         EnemyManager.Instance.EnemySpawn();
 
@@ -139,8 +138,7 @@ public class InGameUIManager : MonoBehaviour
         this.rtHPDamage.position = this.rtDmgPos.position;
         this.rtHPDamage.localScale = new Vector3(currentDMGValue, 1, 1);
 
-        Color imgHPdmgColor = new Color(1,1,1,1);
-        this.rtHPDamage.GetComponent<Image>().color = imgHPdmgColor;
+        this.rtHPDamage.GetComponent<Image>().color = new Color(1,1,1,1);
 
         this.rtHPDamage.GetComponent<Image>().DOFade(0, 0.5f);
     }
@@ -275,13 +273,10 @@ public class InGameUIManager : MonoBehaviour
         {
             GameObject goCoin = null;
             coinPool.TryGetNextObject(this.goCoinSpace.GetComponent<RectTransform>().position, Quaternion.identity, out goCoin);
-            // Double negation uses Unity's object-to-bool check, which is false for null or
-            // destroyed objects.
-            if(!!goCoin)
+            if(goCoin)
             {
                 goCoin.GetComponent<Image>().color = Color.white;
                 goCoin.transform.localScale = Vector3.one;
-                Vector3 targetPos = Vector3.zero;
                 Vector3 startPos = new Vector3(UnityEngine.Random.Range(-260f, 260f), UnityEngine.Random.Range(-130f, 570f), 0);
                 
                 goCoin.GetComponent<RectTransform>().DOAnchorPos(startPos, 0.4f);
@@ -333,13 +328,12 @@ public class InGameUIManager : MonoBehaviour
             GameObject goJam = null;
             jamPool.TryGetNextObject(this.goCoinSpace.GetComponent<RectTransform>().position, Quaternion.identity, out goJam);
 
-            if(!!goJam)
+            if(goJam)
             {
                 // Zero-length fade sets alpha back to 1 at once on pooled gems left transparent by
                 // their last run.
                 goJam.GetComponent<Image>().DOFade(1, 0);
                 goJam.transform.localScale = Vector3.one;
-                Vector3 targetPos = Vector3.zero;
                 Vector3 startPos = new Vector3(UnityEngine.Random.Range(-260f, 260f), UnityEngine.Random.Range(-130f, 570f), 0);
                 
                 goJam.GetComponent<RectTransform>().DOAnchorPos(startPos, 0.4f);

@@ -90,8 +90,7 @@ public class SkillCoinDrop : MonoBehaviour {
 	IEnumerator RewardLoadingTime() {
 		while(true) {
 			System.TimeSpan durationTime = timeRewardLoad - System.DateTime.Now;
-			string str_timmer = string.Format("{0} : {1}", durationTime.Minutes.ToString(), durationTime.Seconds.ToString());
-			text_TimeRewardLoading.text = str_timmer;
+			text_TimeRewardLoading.text = string.Format("{0} : {1}", durationTime.Minutes, durationTime.Seconds);
 			if(durationTime.Minutes <= 0 && durationTime.Seconds <= 0) {
 				isLoadingTime = false;
 				RewardButtonUpdate();

@@ -90,8 +90,7 @@ public class SkillDmgFive : MonoBehaviour {
 		btn_upgrade.GetComponent<Image>().color = newColor;
 		while(true) {
 			System.TimeSpan durationTime = timeFiveMode - System.DateTime.Now;
-			string str_timmer = string.Format("{0} : {1}", durationTime.Minutes.ToString(), durationTime.Seconds.ToString());
-			text_timmer.text = str_timmer;
+			text_timmer.text = string.Format("{0} : {1}", durationTime.Minutes, durationTime.Seconds);
 			if(durationTime.Minutes <= 0 && durationTime.Seconds <= 0) {
 				SkillManager.Instance.isSkillFiveHitMode = false;
 				ObscuredPrefs.SetBool("IsSkillFiveHitMode", false);

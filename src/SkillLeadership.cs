@@ -41,9 +41,8 @@ public class SkillLeadership : MonoBehaviour {
 				text_skillInfo.color = new Color(1, 1, 1, 1f);
 			}
 		} else {
-			int i_returnValue = GameDataManager.Instance.i_skillLeadershipLv*10;
 			text_skillLv.gameObject.SetActive(true);
-			text_skillLv.text = "Lv."+GameDataManager.Instance.i_skillLeadershipLv+"(+"+i_returnValue+"%)";
+			text_skillLv.text = "Lv."+GameDataManager.Instance.i_skillLeadershipLv+"(+"+GameDataManager.Instance.i_skillLeadershipLv*10+"%)";
 			text_skillInfo.color = new Color(1, 1, 1, 1f);
 		}
 		if(i_JamPrice > GameDataManager.Instance.i_jam) {

@@ -25,8 +25,7 @@ public class SkillManager : MonoBehaviour {
 		}
 	}
 	int CoinCalculation(int enemyLv) {
-		int i_ReturnValue = enemyLv * enemyLv * 1000;
-		return i_ReturnValue;
+		return enemyLv * enemyLv * 1000;
 	}
 	void WatchReward() {
 		CoinCalculation(GameDataManager.Instance.i_EnemyLevel);
@@ -37,8 +36,7 @@ public class SkillManager : MonoBehaviour {
 		}
 	}
 	public float SkillLeaderShip(float f_DMG) {
-		float f_ReturnValue = GameDataManager.Instance.i_skillLeadershipLv * 0.1f * f_DMG;
-		return f_ReturnValue;
+		return GameDataManager.Instance.i_skillLeadershipLv * 0.1f * f_DMG;
 	}
 	void SkillGrenade() {
 	}

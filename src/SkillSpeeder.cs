@@ -21,7 +21,7 @@ public class SkillSpeeder : MonoBehaviour {
 		text_jamPrice.text = BigIn.Tostringbig(i_JamPrice);
 		if(GameDataManager.Instance.i_skillAssistantSpeedLv < 1) {
 			text_skillLv.gameObject.SetActive(false);
-			text_skillInfo.color = new Color(1, 1, 1, 0.5f);;
+			text_skillInfo.color = new Color(1, 1, 1, 0.5f);
 			img_clockIcon.color = new Color(1, 1, 1, 0.5f);
 			if(i_JamPrice > GameDataManager.Instance.i_jam) {
 				text_skillInfo.color = new Color(1, 1, 1, 0.5f);
@@ -33,9 +33,8 @@ public class SkillSpeeder : MonoBehaviour {
 			}
 		}
 		if(GameDataManager.Instance.i_skillAssistantSpeedLv >= 1 && GameDataManager.Instance.i_skillAssistantSpeedLv < 10) {
-			float i_returnValue = GameDataManager.Instance.i_skillAssistantSpeedLv*0.1f;
 			text_skillLv.gameObject.SetActive(true);
-			text_skillLv.text = "Lv."+GameDataManager.Instance.i_skillAssistantSpeedLv+"(-"+i_returnValue+"sec)";
+			text_skillLv.text = "Lv."+GameDataManager.Instance.i_skillAssistantSpeedLv+"(-"+GameDataManager.Instance.i_skillAssistantSpeedLv*0.1f+"sec)";
 		}
 		if(i_JamPrice > GameDataManager.Instance.i_jam) {
 			btn_upgrade.interactable = false;
@@ -55,8 +54,7 @@ public class SkillSpeeder : MonoBehaviour {
 		if(GameDataManager.Instance.i_skillAssistantSpeedLv >= 10) {
 			btn_upgrade.gameObject.SetActive(false);
 			text_skillLv.gameObject.SetActive(true);
-			float i_returnValue = GameDataManager.Instance.i_skillAssistantSpeedLv*0.1f;
-			text_skillLv.text = "Lv.MAX"+GameDataManager.Instance.i_skillAssistantSpeedLv+"(-"+i_returnValue+"sec)";
+			text_skillLv.text = "Lv.MAX"+GameDataManager.Instance.i_skillAssistantSpeedLv+"(-"+GameDataManager.Instance.i_skillAssistantSpeedLv*0.1f+"sec)";
 			text_skillInfo.color = new Color(1, 1, 1, 1f);
 			img_clockIcon.color = new Color(1, 1, 1, 1f);
 		}

@@ -22,8 +22,7 @@ public class SocialManager : MonoBehaviour {
 	public void OnShowLeaderBoard() {
 		SA.Common.Pattern.Singleton<UM_GameServiceManager>.Instance.ShowLeaderBoardsUI();
 	}
-	public void OnLeaderboardScoreUpload(int _score) {
-		int score = _score;
+	public void OnLeaderboardScoreUpload(int score) {
 		if(SA.Common.Pattern.Singleton<UM_GameServiceManager>.Instance.ConnectionSate == UM_ConnectionState.CONNECTED) {
 			SA.Common.Pattern.Singleton<UM_GameServiceManager>.Instance.SubmitScore("leaderboard_goflychicken", score, 0L);
 		}

@@ -197,10 +197,10 @@ public class StoreUI : MonoBehaviour {
                 imgBulletIcon[i].color = myTransparency;
                 textDamage[i].color = myTransparency;
 
-                Color Transfilo = upgradedColor;
-                Transfilo.a = 0.5f;
+                Color fadedUpgradedColor = upgradedColor;
+                fadedUpgradedColor.a = 0.5f;
 
-                textUpgradedDMG[i].color = Transfilo;
+                textUpgradedDMG[i].color = fadedUpgradedColor;
 
                 if(GameDataManager.Instance.is_opened_gun[i] == true)
                 {
@@ -267,9 +267,9 @@ public class StoreUI : MonoBehaviour {
                 imgGUN[i].color = myTransparency;
                 imgBulletIcon[i].color = myTransparency;
                 textDamage[i].color = myTransparency;
-                Color Transfilo = upgradedColor;
-                Transfilo.a = 0.5f;
-                textUpgradedDMG[i].color = Transfilo;
+                Color fadedUpgradedColor = upgradedColor;
+                fadedUpgradedColor.a = 0.5f;
+                textUpgradedDMG[i].color = fadedUpgradedColor;
 
                 imgJAMIcon[i].gameObject.SetActive(true);
                 imgJAMIcon[i].color = myTransparency;
